@@ -1,3 +1,4 @@
+using IniFileReadWrite;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -83,6 +84,10 @@ namespace CyleDor.Resource
         }
     }
 
+}
+
+namespace IniFileReadWrite
+{
     internal class IniFileRead
     {
         /// <summary>
@@ -198,6 +203,10 @@ namespace CyleDor.Resource
         }
     }
 
+}
+
+namespace CyleDor.Resource
+{
     internal class LanguageInfo
     {
         public string LangExt;

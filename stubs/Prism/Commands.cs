@@ -1,0 +1,23 @@
+// Stand-in for Prism (Prism.Commands): a command that runs an action, written from this project's
+// callers because no registry here serves Prism.
+using System;
+using System.Windows.Input;
+
+namespace Prism.Commands
+{
+    public class DelegateCommand : ICommand
+    {
+        private readonly Action _execute;
+
+        public DelegateCommand(Action execute)
+        {
+            _execute = execute;
+        }
+
+        public event EventHandler CanExecuteChanged { add { } remove { } }
+
+        public bool CanExecute(object parameter) => true;
+
+        public void Execute(object parameter) => _execute();
+    }
+}
