@@ -108,8 +108,8 @@ namespace CyleDor.Manager
             }
 
 
-            // The threshold is 10.0.26100. Without an application manifest, Environment.OSVersion
-            // may report a lower version.
+            // The threshold is 10.0.26100. app.manifest declares Windows 10 and 11 as supported
+            // OSes, so Environment.OSVersion reports the real version rather than 6.2.
             Version Ver = new Version(10, 0, 26100);
             OperatingSystem OSInfo = Environment.OSVersion;
 

@@ -124,9 +124,9 @@ namespace CyleDor.ViewModels
         {
             if (navigationContext.Parameters.ContainsKey(_paramID))
             {
-                // GetValue<uint> needs the stored object to be a uint. The value comes from the
-                // SequenceData entry for the current page.
-                this.SliderValue = navigationContext.Parameters.GetValue<uint>(_paramID);
+                // The value comes from the SequenceData entry for the current page, a boxed int, so
+                // it is unboxed as int before it becomes the slider position.
+                this.SliderValue = (uint)navigationContext.Parameters.GetValue<int>(_paramID);
             }
             if (navigationContext.Parameters.ContainsKey(_skipLocChek))
             {
