@@ -83,7 +83,6 @@ namespace CyleDor.Resource
             return IniFileRead.GetValue<DebugSetting>(_sectionSetting, this._iniPath).OSCheckSkip;
         }
     }
-
 }
 
 namespace IniFileReadWrite
@@ -202,7 +201,6 @@ namespace IniFileReadWrite
             }
         }
     }
-
 }
 
 namespace CyleDor.Resource
