@@ -285,7 +285,7 @@ namespace CyleDor.Manager
                         object dataValue = subKey.GetValue(valueName);
                         if (dataValue != null)
                         {
-                            _logger.LogDebug($"HKLMKeyName: {keyName}", $"Value: {dataValue.ToString()}");
+                            _logger.LogDebug($"HKLMKeyName: {keyName}, Value: {dataValue.ToString()}");
                             return dataValue.ToString();
                         }
                     }
@@ -308,7 +308,7 @@ namespace CyleDor.Manager
                     object dataValue = subKey.GetValue(valueName);
                     if (dataValue != null)
                     {
-                        _logger.LogDebug($"HKLMKeyName: {keyName}", $"Value: {dataValue.ToString()}");
+                        _logger.LogDebug($"HKLMKeyName: {keyName}, Value: {dataValue.ToString()}");
                         return dataValue.ToString();
                     }
                 }
@@ -326,7 +326,7 @@ namespace CyleDor.Manager
                     object dataValue = subKey.GetValue(valueName);
                     if (dataValue != null)
                     {
-                        _logger.LogDebug($"HKCUKeyName: {keyName}", $"Value: {dataValue.ToString()}");
+                        _logger.LogDebug($"HKCUKeyName: {keyName}, Value: {dataValue.ToString()}");
                         return dataValue.ToString();
                     }
                 }
@@ -346,7 +346,7 @@ namespace CyleDor.Manager
                     object dataValue = subKey.GetValue(valueName);
                     if (dataValue != null)
                     {
-                        _logger.LogDebug($"HKLMKeyName: {keyName}", $"Value: {dataValue}");
+                        _logger.LogDebug($"HKLMKeyName: {keyName}, Value: {dataValue}");
                         // The cast throws if the value is not a DWORD, for example a string.
                         return (int)dataValue == 1 ? true : false;
                     }
