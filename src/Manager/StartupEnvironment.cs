@@ -142,14 +142,14 @@ namespace CyleDor.Manager
         {
             // A debug value of true or false overrides everything; only null falls through to the
             // normal rules.
-            var boolChecLocal = _debugManager.GetDebugCheckLocal();
+            var boolCheckLocal = _debugManager.GetDebugCheckLocal();
 
-            if (boolChecLocal == true)
+            if (boolCheckLocal == true)
             {
                 _logger.LogInformation($"Executing location check has been specified in the debug file.");
                 return true;
             }
-            else if (boolChecLocal == false)
+            else if (boolCheckLocal == false)
             {
                 _logger.LogInformation($"Skipping location check has been specified in the debug file.");
                 return false;
@@ -199,14 +199,14 @@ namespace CyleDor.Manager
         //If a model is scanner, no need to check WPP.
         public bool IsWppChangeNecessary()
         {
-            var boolChecWPP = _debugManager.GetDebugCheckWPP();
+            var boolCheckWPP = _debugManager.GetDebugCheckWPP();
 
-            if (boolChecWPP == true)
+            if (boolCheckWPP == true)
             {
                 _logger.LogInformation($"Executing WPP check has been specified in the debug file.");
                 return true;
             }
-            else if (boolChecWPP == false)
+            else if (boolCheckWPP == false)
             {
                 _logger.LogInformation($"Skipping WPP check has been specified in the debug file.");
                 return false;

@@ -8,7 +8,7 @@ namespace CyleDor.Manager
     /// </summary>
     public class StringsData
     {
-        private StringManager _stringMager;
+        private StringManager _stringManager;
 
         private string _title;
         private string _btnOpen;
@@ -162,7 +162,7 @@ namespace CyleDor.Manager
         /// </summary>
         public StringsData()
         {
-            _stringMager = new StringManager();
+            _stringManager = new StringManager();
 
             SetBaseSection();
             SetClickNext();
@@ -176,7 +176,7 @@ namespace CyleDor.Manager
         /// </summary>
         private void SetBaseSection()
         {
-            var section = _stringMager.GetValueFromBase();
+            var section = _stringManager.GetValueFromBase();
 
             TITLE = section.TITLE;
             BTN_Open = section.BTN_Open;
@@ -197,27 +197,27 @@ namespace CyleDor.Manager
         {
             // Each property triggers a separate read of the same section; the two reads must
             // return the same data.
-            Q_NotChanged = _stringMager.GetValueFromClickNext().Q_NotChanged;
-            Q_NotRunExe = _stringMager.GetValueFromClickNext().Q_NotRunExe;
+            Q_NotChanged = _stringManager.GetValueFromClickNext().Q_NotChanged;
+            Q_NotRunExe = _stringManager.GetValueFromClickNext().Q_NotRunExe;
         }
 
         private void SetLocalCheck()
         {
             // Both values come from separate reads of the LocalCheck section.
-            LocalCheckLabel = _stringMager.GetValueFromLocalCheck().Label;
-            LocalCheckBody = _stringMager.GetValueFromLocalCheck().Body;
+            LocalCheckLabel = _stringManager.GetValueFromLocalCheck().Label;
+            LocalCheckBody = _stringManager.GetValueFromLocalCheck().Body;
         }
 
         private void SetWPPCheck()
         {
             // Both values come from separate reads of the WPPCheck section.
-            WppCheckLabel = _stringMager.GetValueFromWPPCheck().Label;
-            WppCheckBody = _stringMager.GetValueFromWPPCheck().Body;
+            WppCheckLabel = _stringManager.GetValueFromWPPCheck().Label;
+            WppCheckBody = _stringManager.GetValueFromWPPCheck().Body;
         }
 
         private void SetEnding()
         {
-            EndingBody = _stringMager.GetValueFromEnding().Body;
+            EndingBody = _stringManager.GetValueFromEnding().Body;
         }
 
     }

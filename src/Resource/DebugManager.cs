@@ -96,7 +96,7 @@ namespace IniFileReadWrite
         public static T GetValue<T>(string section, string path)
         {
             // ベース
-            T retorder = (T)Activator.CreateInstance(typeof(T));
+            T result = (T)Activator.CreateInstance(typeof(T));
             FieldInfo[] fis = typeof(T).GetFields();
 
             foreach (var fi in fis)
@@ -105,14 +105,14 @@ namespace IniFileReadWrite
                 {
                     int value;
                     int.TryParse(GetIniFileData(section, fi.Name, path), out value);
-                    fi.SetValue(retorder, value);
+                    fi.SetValue(result, value);
                 }
                 else if (fi.FieldType == typeof(bool))
                 {
                     int value;
                     int.TryParse(GetIniFileData(section, fi.Name, path), out value);
                     bool boolValue = value != 0;
-                    fi.SetValue(retorder, boolValue);
+                    fi.SetValue(result, boolValue);
                 }
                 else if (fi.FieldType == typeof(bool?))
                 {
@@ -120,22 +120,22 @@ namespace IniFileReadWrite
                     if (int.TryParse(GetIniFileData(section, fi.Name, path), out value))
                     {
                         bool? nullableBoolValue = value != 0;
-                        fi.SetValue(retorder, nullableBoolValue);
+                        fi.SetValue(result, nullableBoolValue);
                     }
                     else
                     {
-                        fi.SetValue(retorder, null);
+                        fi.SetValue(result, null);
                     }
                 }
                 else
                 {
                     string sValue = GetIniFileData(section, fi.Name, path);
                     if (!string.IsNullOrEmpty(sValue))
-                        fi.SetValue(retorder, sValue);
+                        fi.SetValue(result, sValue);
                 }
             }
 
-            return retorder;
+            return result;
         }
 
         /// <summary>

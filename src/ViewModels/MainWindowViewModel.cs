@@ -26,7 +26,7 @@ namespace CyleDor.ViewModels
     public class MainWindowViewModel : BindableBase, INotifyPropertyChanged
     {
         private static string _paramID = "ID";
-        private static string _skipLocChek = "SkipLocationCheck";
+        private static string _skipLocCheck = "SkipLocationCheck";
         private static string _skipWppCheck = "SkipWPPCheck";
 
         /// <summary>
@@ -347,7 +347,7 @@ namespace CyleDor.ViewModels
             parameters.Add(_paramID, obj);
             if (!this._sequence.IsLocationChangeNecessary)
             {
-                parameters.Add(_skipLocChek, true);
+                parameters.Add(_skipLocCheck, true);
             }
 
             if (!this._sequence.IsWppChangeNecessary)

@@ -17,7 +17,7 @@ namespace CyleDor.ViewModels
         /// NavigationParameters. A mismatch silently leaves the slider at 1 and all labels black.
         /// </summary>
         private static string _paramID = "ID";
-        private static string _skipLocChek = "SkipLocationCheck";
+        private static string _skipLocCheck = "SkipLocationCheck";
         private static string _skipWppCheck = "SkipWPPCheck";
 
         /// <summary>
@@ -128,7 +128,7 @@ namespace CyleDor.ViewModels
                 // it is unboxed as int before it becomes the slider position.
                 this.SliderValue = (uint)navigationContext.Parameters.GetValue<int>(_paramID);
             }
-            if (navigationContext.Parameters.ContainsKey(_skipLocChek))
+            if (navigationContext.Parameters.ContainsKey(_skipLocCheck))
             {
                 this.Progress2Foreground = Brushes.Gray;
             }
