@@ -214,7 +214,7 @@ namespace CyleDor.Resource
     public class LanguageManager
     {
         private const string _stringDir = @"_chkres\_string";
-        private const string _styleIni = "LanguageInfo.ini";
+        private const string _languageInfoIni = "LanguageInfo.ini";
 
         private const string _defaultLang = "EN";
 
@@ -222,7 +222,7 @@ namespace CyleDor.Resource
         /// BaseDirectory already ends with a separator, so plain concatenation gives
         /// ...\_chkres\_string.
         /// </summary>
-        private readonly string iniPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory + _stringDir, _styleIni);
+        private readonly string iniPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory + _stringDir, _languageInfoIni);
 
         private string _language;
         public string Language

@@ -216,8 +216,8 @@ namespace CyleDor.ViewModels
         /// </summary>
         private void OnNext()
         {
-            var activeViewModel = this._regionManager.Regions[_contentRegion].ActiveViews.FirstOrDefault();
-            string currentPageName = activeViewModel?.GetType().Name;
+            var activeView = this._regionManager.Regions[_contentRegion].ActiveViews.FirstOrDefault();
+            string currentPageName = activeView?.GetType().Name;
             // If no view is active, currentPageName is null and this call throws.
             if (currentPageName.Equals(_ending))
             {
