@@ -115,9 +115,7 @@ namespace CyleDor.Manager
 
             _logger.LogInformation($"OS Version: {OSInfo.Version}");
 
-            bool isLaterThanTargetOS = (OSInfo.Version >= Ver);
-
-            return isLaterThanTargetOS;
+            return OSInfo.Version >= Ver;
         }
 
         public bool IsExistNextExecutableFile()
@@ -348,7 +346,7 @@ namespace CyleDor.Manager
                     {
                         _logger.LogDebug($"HKLMKeyName: {keyName}, Value: {dataValue}");
                         // The cast throws if the value is not a DWORD, for example a string.
-                        return (int)dataValue == 1 ? true : false;
+                        return (int)dataValue == 1;
                     }
                 }
             }

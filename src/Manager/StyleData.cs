@@ -126,10 +126,9 @@ namespace CyleDor.Manager
             // The debug language again overrides the detected one and is upper-cased to match the
             // section names, so "en" looks up "DEFAULT.EN".
             var langSection = $"{StyleManager.SectionDefaultLang}{debug.GetDebugLang()?.ToUpper() ?? lang.GetLangExt().ToUpper()}";
-            string defaultSection = StyleManager.SectionDefault;
 
             SectionDefault langStyle = _styleManager.GetValueFromDefault(langSection);
-            SectionDefault defaultStyle = _styleManager.GetValueFromDefault(defaultSection);
+            SectionDefault defaultStyle = _styleManager.GetValueFromDefault(StyleManager.SectionDefault);
 
             // The language-specific section wins field by field. A null field falls back to the
             // DEFAULT section.
@@ -155,8 +154,7 @@ namespace CyleDor.Manager
             }
             else
             {
-                FontFamily systemFont = SystemFonts.MessageFontFamily;
-                Font = systemFont;
+                Font = SystemFonts.MessageFontFamily;
             }
         }
 

@@ -144,14 +144,13 @@ namespace IniFileReadWrite
         /// </summary>
         private static string GetIniFileData(string section, string key, string path)
         {
-            if (!File.Exists((path)))
+            if (!File.Exists(path))
             {
                 return null;
             }
 
             string strRet = string.Empty;
             string iniFileData = File.ReadAllText(path);
-            Dictionary<string, Dictionary<string, string>> versionDictionary;
 
             var dictionaryList = new Dictionary<string, Dictionary<string, string>>();
             string currentSection = null;
@@ -343,7 +342,7 @@ namespace CyleDor.Resource
 
         public bool IsScannerModel()
         {
-            return this.FlgGroup == _groupScanner ? true : false;
+            return this.FlgGroup == _groupScanner;
         }
 
         public bool IsNwModel()

@@ -173,7 +173,7 @@ namespace CyleDor.ViewModels
             this.CheckStartupEnvironment();
             this.Initialize();
 
-            LoadedCommand = new DelegateCommand(new Action(OnInitializeContent));
+            LoadedCommand = new DelegateCommand(OnInitializeContent);
             Click_Next = new DelegateCommand(OnNext);
             Click_Cancel = new DelegateCommand(OnExit);
         }
@@ -267,7 +267,7 @@ namespace CyleDor.ViewModels
             }
             // Returns -1 if the page is not a SequenceData key, so nextIndex becomes 0 and the
             // first entry is chosen.
-            int currentIndex = GetDictionaryIndexByKey(this._sequence.SequenceData, currentPageName!);
+            int currentIndex = GetDictionaryIndexByKey(this._sequence.SequenceData, currentPageName);
             int nextIndex = ++currentIndex;
             // ElementAt throws if the current page is the last entry. Ending is handled earlier,
             // so it is expected to be last.
@@ -482,8 +482,7 @@ namespace CyleDor.ViewModels
         {
             try
             {
-                string priuspath = this._startupEnvironment.PriusPath;
-                var process = Process.Start(priuspath);
+                var process = Process.Start(this._startupEnvironment.PriusPath);
                 if (process == null)
                 {
                     this._logger.LogInformation("Failed to launch the installer. The application will exit.");
